@@ -97,5 +97,7 @@ public class PlayerStatsController : MonoBehaviour
     }
     private void Die()
     {
+        Debug.Log("Игрок погиб!");//выводим в консоль
+        gameObject.SetActive(false);//игрок выходит из игры
     }
 }
