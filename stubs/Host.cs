@@ -15,7 +15,6 @@ namespace UnityEngine
         static int frame;
         static float time => frame * step;
         static readonly List<(Behaviour owner, float due, Action act)> timers = new List<(Behaviour, float, Action)>();
-        static readonly List<(MonoBehaviour owner, float due, IEnumerator routine)> routines = new List<(MonoBehaviour, float, IEnumerator)>();
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
@@ -24,7 +23,6 @@ namespace UnityEngine
         {
             GameObject.all.Clear();
             timers.Clear();
-            routines.Clear();
             touching.Clear();
             frame = 0;
             Input.keysDown.Clear();
@@ -56,13 +54,6 @@ namespace UnityEngine
                 if (t.due > time + 0.001f || !t.owner.isActiveAndEnabled) continue;
                 timers.RemoveAt(i--);
                 t.act();
-            }
-            for (int i = 0; i < routines.Count; i++)
-            {
-                var r = routines[i];
-                if (r.due > time + 0.001f || !r.owner.isActiveAndEnabled) continue;
-                routines.RemoveAt(i--);
-                Resume(r.owner, r.routine);
             }
             Send("LateUpdate");
             frame++;
@@ -102,10 +93,11 @@ namespace UnityEngine
 
         internal static void Schedule(Behaviour owner, float delay, Action act) => timers.Add((owner, time + delay, act));
 
+        /// <summary>Runs a coroutine to its next yield and schedules the rest after what it yielded.</summary>
         internal static void Resume(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine.MoveNext())
-                routines.Add((owner, time + (routine.Current is WaitForSeconds w ? w.seconds : step), routine));
+                Schedule(owner, routine.Current is WaitForSeconds w ? w.seconds : step, () => Resume(owner, routine));
         }
 
         /// <summary>Calls a method of the script by name, private ones too; an exception is logged as Unity does.</summary>
