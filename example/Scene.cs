@@ -72,7 +72,7 @@ public class Scene
         Box(enemy, 1, 2, 1);
         enemy.AddComponent<NavMeshAgent>();
         var enemyAnimator = enemy.AddComponent<Animator>();
-        Set(enemy.AddComponent<EnemyAI>(), "patrolPoints", points);
+        Set(enemy.AddComponent<EnemyAI>(), "patrolPoints", points, "obstacleMask", (LayerMask)(1 << GroundLayer));
         enemyBarCanvas = Make("HealthBarCanvas", enemy, 0, 1.5f, 0);
         enemyBar = Make("HealthBar", enemyBarCanvas).AddComponent<Image>();
         Set(enemy.AddComponent<EnemyHealth>(), "healthBar", enemyBar, "healthBarCanvas", enemyBarCanvas.transform, "respawnManager", respawn);

@@ -129,9 +129,9 @@ public class EnemyAI : MonoBehaviour
                 // give -30, -15, 0, 15, 30.
                 float rayAngle = -viewAngle / 2 + angleStep * i;
                 Vector3 rayDirection = Quaternion.Euler(0, rayAngle, 0) * transform.forward;
-                // The inverted mask hits every layer except obstacleMask, so the first collider
-                // hit must be the player to count.
-                if (Physics.Raycast(transform.position, rayDirection, out RaycastHit hit, viewRadius, ~obstacleMask))
+                // The mask hits obstacleMask and the player's layer, so an obstacle in between is
+                // hit first and hides the player.
+                if (Physics.Raycast(transform.position, rayDirection, out RaycastHit hit, viewRadius, obstacleMask | 1 << player.gameObject.layer))
                 {
                     if(hit.collider.CompareTag("Player"))
                     {

@@ -94,9 +94,9 @@ public class NewPlayerControlle : MonoBehaviour
     void RotateTowardsMouse()
     {
         Ray ray = mainCamera.ScreenPointToRay(Input.mousePosition);//из курсора только направление по которому идти
-        // Uses whatever collider the cursor ray hits, so aim height depends on the object under
-        // the cursor.
-        if (Physics.Raycast(ray, out RaycastHit hit,Mathf.Infinity))
+        // Uses whatever collider the cursor ray hits but the player's own layer, so aim height
+        // depends on the object under the cursor.
+        if (Physics.Raycast(ray, out RaycastHit hit,Mathf.Infinity,~(1 << gameObject.layer)))
         {
             Vector3 targetDirection = hit.point;
             targetDirection.y = transform.position.y;

@@ -142,8 +142,8 @@ namespace UnityEngine
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) =>
             Raycast(origin, direction, out _, maxDistance, layerMask);
 
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) =>
-            Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, ~0);
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) =>
+            Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
 
         /// <summary>Whether a sphere touches a solid collider of the mask.</summary>
         public static bool CheckSphere(Vector3 position, float radius, int layerMask)

@@ -29,6 +29,17 @@ public class EnemyTests
     }
 
     [Fact]
+    public void AWallOnTheObstacleLayerHidesThePlayerInsideTheCone()
+    {
+        var wall = new GameObject("Wall") { layer = 6 };
+        wall.transform.position = new Vector3(0, 1, 4);
+        wall.AddComponent<BoxCollider>().size = new Vector3(4, 2, 0.5f);
+        s.Do("wait 3", "move 0 1 20", "wait 0.5");
+        Assert.NotEqual("run", State);
+        Assert.Equal(6f, Enemy.z, 2);
+    }
+
+    [Fact]
     public void APlayerBehindTheEnemyBeyondAttackRangeIsNotChased()
     {
         // Round its side to (0, 1, 9), three behind the enemy waiting at (0, 1, 6) and facing away.
