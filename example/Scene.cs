@@ -13,7 +13,7 @@ using UnityEngine.UI;
 
 public class Scene
 {
-    const int GroundLayer = 6, PlayerLayer = 7, EnemyLayer = 8;
+    public const int GroundLayer = 6, PlayerLayer = 7, EnemyLayer = 8;
 
     readonly Dictionary<string, GameObject> objects = new Dictionary<string, GameObject>();
     public readonly GameObject player, knight, enemy, mainCamera, skillMenu, activeSkillMenu, enemyBarCanvas;
