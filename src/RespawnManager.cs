@@ -20,8 +20,8 @@ public class RespawnManager : MonoBehaviour
         // With no points the enemy reappears where it died.
         if (patrolPoints.Length != 0)//если точки заданы
         {
-            int n = Random.Range(0, patrolPoints.Length);//берем от 0 до кол-ва точек патруля
-            enemy.transform.position = patrolPoints[n].position;//враг подходит к этой точке
+            int randomIndex = Random.Range(0, patrolPoints.Length);//берем от 0 до кол-ва точек патруля
+            enemy.transform.position = patrolPoints[randomIndex].position;//враг подходит к этой точке
             NavMeshAgent agent = enemy.GetComponent<NavMeshAgent>();
             if (agent != null)
             {
@@ -29,7 +29,7 @@ public class RespawnManager : MonoBehaviour
                 // transform.position alone does not move the agent.
                 agent.enabled = false;
                 agent.enabled = true;
-                agent.SetDestination(patrolPoints[n].position);
+                agent.SetDestination(patrolPoints[randomIndex].position);
             }
         }
         EnemyHealth enemyHealth=enemy.GetComponent<EnemyHealth>();//каждый новай враг
