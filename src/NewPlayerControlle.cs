@@ -98,9 +98,9 @@ public class NewPlayerControlle : MonoBehaviour
         // depends on the object under the cursor.
         if (Physics.Raycast(ray, out RaycastHit hit,Mathf.Infinity,~(1 << gameObject.layer)))
         {
-            Vector3 targetDirection = hit.point;
-            targetDirection.y = transform.position.y;
-            Quaternion targetRotation = Quaternion.LookRotation(targetDirection - transform.position);
+            Vector3 targetPoint = hit.point;
+            targetPoint.y = transform.position.y;
+            Quaternion targetRotation = Quaternion.LookRotation(targetPoint - transform.position);
             transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, rotationSpeed * Time.deltaTime);//плавный поворот
         }
     }
