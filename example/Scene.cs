@@ -125,7 +125,7 @@ public class Scene
         Host.Step();
     }
 
-    GameObject Make(string name, GameObject parent = null, float x = 0, float y = 0, float z = 0, int layer = 0)
+    public GameObject Make(string name, GameObject parent = null, float x = 0, float y = 0, float z = 0, int layer = 0)
     {
         var g = new GameObject(name) { layer = layer };
         if (parent != null) g.transform.SetParent(parent.transform);
@@ -141,7 +141,7 @@ public class Scene
         return label;
     }
 
-    static BoxCollider Box(GameObject g, float width, float height, float depth)
+    public static BoxCollider Box(GameObject g, float width, float height, float depth)
     {
         var box = g.AddComponent<BoxCollider>();
         box.size = new Vector3(width, height, depth);

@@ -31,9 +31,7 @@ public class EnemyTests
     [Fact]
     public void AWallOnTheObstacleLayerHidesThePlayerInsideTheCone()
     {
-        var wall = new GameObject("Wall") { layer = Scene.GroundLayer };
-        wall.transform.position = new Vector3(0, 1, 4);
-        wall.AddComponent<BoxCollider>().size = new Vector3(4, 2, 0.5f);
+        Scene.Box(Scene.Make("Wall", null, 0, 1, 4, Scene.GroundLayer), 4, 2, 0.5f);
         s.Do("wait 3", "move 0 1 20", "wait 0.5");
         Assert.NotEqual("run", State);
         Assert.Equal(6f, Enemy.z, 2);
